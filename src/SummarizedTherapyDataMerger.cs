@@ -186,8 +186,8 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
             // duration.
             float usageHours = ((day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration == (float)-1) ? (float)0 : (day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration;
 
-            // Leak and periodic breathing fill both their minute and second fields with the same
-            // value, with no unit conversion applied.
+            // Leak and periodic breathing are read in minutes; their second fields hold the same
+            // duration converted to seconds.
             PSTD.AggregateData toReturn = new PSTD.AggregateData()
             {
                 AHI = iah,
@@ -199,12 +199,12 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
                 DayStorageDate = (day as PSTD.V6.SummarizedDayV6).Day,
                 Suspect = (day as PSTD.V6.SummarizedDayV6).Suspect,
                 LargeLeakMinutes = largeLeak,
-                LargeLeakSeconds = largeLeak,
+                LargeLeakSeconds = largeLeak * (float)60,
                 NinetyPctCPAP = ninetyPctCPAP,
                 NinetyPctEPAP = ninetyPctEPAP,
                 NinetyPctIPAP = ninetyPctIPAP,
                 PeriodicBreathingMinutes = periodicBreathingMins,
-                PeriodicBreathingSeconds = periodicBreathingMins,
+                PeriodicBreathingSeconds = periodicBreathingMins * (float)60,
                 Usage = usageHours,
                 AutoCPAPPeakAverage = autocpapPeak,
                 AverageBreathRate = averageBreathRate,
