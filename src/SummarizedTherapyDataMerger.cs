@@ -143,30 +143,30 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
 
             // Each statistic starts at zero, so a statistic that GetSummarizedDayStatistic leaves
             // unset is reported as 0 in the aggregate.
-            float largeLeak = (float)0;
-            float iah = (float)0;
-            float clearAirwayApnea = (float)0;
-            float periodicBreathingMins = (float)0;
-            float autocpapPeak = (float)0;
+            float largeLeak = 0;
+            float iah = 0;
+            float clearAirwayApnea = 0;
+            float periodicBreathingMins = 0;
+            float autocpapPeak = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.FlowLeakPercentLargeLeak, ref largeLeak);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsClearAirwayApnea, ref clearAirwayApnea);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsCheyneStoke, ref periodicBreathingMins);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsAutoCPAPAveragePeakPressure, ref autocpapPeak);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsIAHI, ref iah);
 
-            float ninetyPctCPAP = (float)0;
-            float ninetyPctIPAP = (float)0;
-            float ninetyPctEPAP = (float)0;
-            float averageCPAP = (float)0;
-            float averageEPAP = (float)0;
-            float averageIPAP = (float)0;
-            float averageLeak = (float)0;
-            float averageBreathRate = (float)0;
-            float averageMinuteVent = (float)0;
-            float averageTiTot = (float)0;
-            float averageTidalVolume = (float)0;
-            float averagePatientTriggeredPercent = (float)0;
-            float averageUnintentionalLeak = (float)0;
+            float ninetyPctCPAP = 0;
+            float ninetyPctIPAP = 0;
+            float ninetyPctEPAP = 0;
+            float averageCPAP = 0;
+            float averageEPAP = 0;
+            float averageIPAP = 0;
+            float averageLeak = 0;
+            float averageBreathRate = 0;
+            float averageMinuteVent = 0;
+            float averageTiTot = 0;
+            float averageTidalVolume = 0;
+            float averagePatientTriggeredPercent = 0;
+            float averageUnintentionalLeak = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.Pressure90PercentileCPAP, ref ninetyPctCPAP);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.Pressure90PercentileIPAP, ref ninetyPctIPAP);
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.Pressure90PercentileEPAP, ref ninetyPctEPAP);
@@ -184,7 +184,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
             // A connect time of exactly -1 marks "no value" and becomes zero usage; other negative
             // values pass through unchanged, whereas the health stats clamp every negative
             // duration.
-            float usageHours = ((day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration == (float)-1) ? (float)0 : (day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration;
+            float usageHours = ((day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration == -1) ? 0 : (day as PSTD.V6.SummarizedDayV6).ConnectTimeDuration;
 
             // Leak and periodic breathing are read in minutes; their second fields hold the same
             // duration converted to seconds.
@@ -196,15 +196,15 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
                 AverageIPAP = averageIPAP,
                 AverageLeak = averageLeak,
                 ClearAirwayApnea = clearAirwayApnea,
-                DayStorageDate = (day as PSTD.V6.SummarizedDayV6).Day,
-                Suspect = (day as PSTD.V6.SummarizedDayV6).Suspect,
+                DayStorageDate = day.Day,
+                Suspect = day.Suspect,
                 LargeLeakMinutes = largeLeak,
-                LargeLeakSeconds = largeLeak * (float)60,
+                LargeLeakSeconds = largeLeak * 60,
                 NinetyPctCPAP = ninetyPctCPAP,
                 NinetyPctEPAP = ninetyPctEPAP,
                 NinetyPctIPAP = ninetyPctIPAP,
                 PeriodicBreathingMinutes = periodicBreathingMins,
-                PeriodicBreathingSeconds = periodicBreathingMins * (float)60,
+                PeriodicBreathingSeconds = periodicBreathingMins * 60,
                 Usage = usageHours,
                 AutoCPAPPeakAverage = autocpapPeak,
                 AverageBreathRate = averageBreathRate,
@@ -237,29 +237,29 @@ namespace Zentevik.Obtedex.TherapySummarization.Main
             // Statistics start at zero and each is added below only when non-negative, so a
             // negative value means "not available" and that statistic is simply absent from the
             // result.
-            float ahi = (float)0;
+            float ahi = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsAHI, ref ahi);
-            float hypopnea = (float)0;
+            float hypopnea = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsHypopnea, ref hypopnea);
-            float pctLargeLeak = (float)0;
+            float pctLargeLeak = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.FlowLeakPercentLargeLeak, ref pctLargeLeak);
-            float clearAirwayApnea = (float)0;
+            float clearAirwayApnea = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsClearAirwayApnea, ref clearAirwayApnea);
-            float obstructiveApnea = (float)0;
+            float obstructiveApnea = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsObstructiveApnea, ref obstructiveApnea);
-            float minuteVent = (float)0;
+            float minuteVent = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.AverageMinuteVent, ref minuteVent);
-            float pctPatientTriggered = (float)0;
+            float pctPatientTriggered = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.AveragePercentPatientTriggeredBreaths, ref pctPatientTriggered);
-            float pctUnintentionalLeak = (float)0;
+            float pctUnintentionalLeak = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.FlowLeakPercentUnintentionalLargeLeak, ref pctUnintentionalLeak);
-            float periodicBreathing = (float)0;
+            float periodicBreathing = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.BreathStatsCheyneStoke, ref periodicBreathing);
-            float breathRate = (float)0;
+            float breathRate = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.AverageBreathRate, ref breathRate);
-            float tidalVolume = (float)0;
+            float tidalVolume = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.AverageExhaledTidalVolume, ref tidalVolume);
-            float sleepScore = (float)0;
+            float sleepScore = 0;
             day.GetSummarizedDayStatistic(Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics.AverageSleepScore, ref sleepScore);
 
             // In V4 TSD, when no blower on, the TSD blower time has negative value. This may cause issue because SumDuration daily sum is inconsistent in aggregate view.
