@@ -9,7 +9,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
     using Stat = Zentevik.Obtedex.TherapyDataContainers.PSTD.Statistics;
 
     /// <summary>
-    /// One test a job of the library, then the rules those jobs rest on.
+    /// Tests of summarization, health stats, aggregate data, compliance range and therapy day.
     /// </summary>
     public class TherapySummarizationTests
     {
@@ -32,7 +32,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 1: sessions fall on days by time zone and start-of-day hour, with sums, weighted means and Suspect.
+        /// Sessions fall on days by time zone and start-of-day hour, with sums, weighted means and Suspect.
         /// </summary>
         [Fact]
         public void SummarizeGroupsSessionsIntoTherapyDays()
@@ -79,7 +79,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 2: a new session replaces the existing one with the same start; the other existing sessions stay.
+        /// A new session replaces the existing one with the same start; the other existing sessions stay.
         /// </summary>
         [Fact]
         public void SummarizeReplacesExistingSessions()
@@ -99,7 +99,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 3: one session.
+        /// A single session is summarized into its therapy day.
         /// </summary>
         [Fact]
         public void SummarizeOneSession()
@@ -111,7 +111,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 4: detailed days.
+        /// SummarizeDetailedDays returns the summarized days.
         /// </summary>
         [Fact]
         public void SummarizeDetailedDaysReturnsTheDays()
@@ -125,7 +125,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 5: SummarizePTDs, and an empty list gives an empty summary.
+        /// SummarizePTDs summarizes the sessions, and an empty list gives an empty summary.
         /// </summary>
         [Fact]
         public void SummarizePTDsSummarizesOrReturnsEmpty()
@@ -137,7 +137,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 6: health stats leave out suspect days, round to one decimal, clamp negative durations and omit a -1 statistic.
+        /// Health stats leave out suspect days, round to one decimal, clamp negative durations and omit a -1 statistic.
         /// </summary>
         [Fact]
         public void GetHealthStatsFromPSTDBuildsStatsPerDay()
@@ -159,7 +159,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 7: aggregate data keeps every day, carries Suspect, and reports a connect time of -1 as no usage.
+        /// Aggregate data keeps every day, carries Suspect, and reports a connect time of -1 as no usage.
         /// </summary>
         [Fact]
         public void GetAggregateDataFromPSTDBuildsDataPerDay()
@@ -181,7 +181,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 8: a day already in the stats is replaced and a new one is added.
+        /// A day already in the stats is replaced and a new one is added.
         /// </summary>
         [Fact]
         public void IncorporateHealthStatsReplacesAndAdds()
@@ -196,7 +196,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 9: the compliance range needs 90 days counting both ends, and both dates.
+        /// The compliance range needs 90 days counting both ends, and both dates.
         /// </summary>
         [Fact]
         public void IsCMSComplianceRangeCompleteChecksNinetyDays()
@@ -209,7 +209,7 @@ namespace Zentevik.Obtedex.TherapySummarization.Tests
         }
 
         /// <summary>
-        /// Job 10: the therapy day of a time, by start-of-day hour.
+        /// The therapy day of a time, by start-of-day hour.
         /// </summary>
         [Fact]
         public void GetTherapyDayUsesTheStartHour()
